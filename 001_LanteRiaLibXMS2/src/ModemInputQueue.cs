@@ -68,7 +68,7 @@ namespace LanteRia.LibXMS2
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="args"></param>
-        public void BytesRecieved(Object sender, SerialReceivedEventArgs args)
+        public void BytesRecieved(Object sender, SerialDataReceivedEventArgs args)
             {
             SerialPort p = sender as SerialPort;
 

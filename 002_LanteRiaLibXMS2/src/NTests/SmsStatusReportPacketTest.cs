@@ -16,7 +16,7 @@ namespace LanteRia.LibXMS2.NTests
         {
             // The parser must produce the service centre and originator below from this hex
             // packet; any change to the packet text means recomputing all three expected values.
-            string packet = "0791198911009989067F0C91198919519401408010203355224080102043202200";
+            string packet = "0791198911009989067F0C91198900000010408010203355224080102043202200";
             bool delivered = true;
             string smsc = "+919811009998";
             string origin = "+919800000001";

@@ -30,27 +30,27 @@ namespace LanteRia.LibXMS2.NTests
 		[Test(Description="Tests MessageEncoding property")]
 		public void TestMessageEncoding()
 		{
-			pkt.MessageEncoding=EncodingType.DEFAULT;
-			Assert.AreEqual(EncodingType.DEFAULT,pkt.MessageEncoding);
-			pkt.MessageEncoding=EncodingType._8BIT;
-			Assert.AreEqual(EncodingType._8BIT,pkt.MessageEncoding);
-			pkt.MessageEncoding=EncodingType.UNICODE;
-			Assert.AreEqual(EncodingType.UNICODE,pkt.MessageEncoding);
-			pkt.MessageEncoding=EncodingType.RESERVED;
-			Assert.AreEqual(EncodingType.RESERVED,pkt.MessageEncoding);
+			pkt.MessageEncoding=EncodingType.GSM;
+			Assert.AreEqual(EncodingType.GSM,pkt.MessageEncoding);
+			pkt.MessageEncoding=EncodingType.OCTET;
+			Assert.AreEqual(EncodingType.OCTET,pkt.MessageEncoding);
+			pkt.MessageEncoding=EncodingType.UCS2;
+			Assert.AreEqual(EncodingType.UCS2,pkt.MessageEncoding);
+			pkt.MessageEncoding=EncodingType.Reserved;
+			Assert.AreEqual(EncodingType.Reserved,pkt.MessageEncoding);
 		}
 
 		[Test(Description="Tests MessageClass property")]
 		public void TestMessageClass()
 		{
-			pkt.MessageClass=MessageClass.NORMAL;
-			Assert.AreEqual(MessageClass.NORMAL,pkt.MessageClass);
-			pkt.MessageClass=MessageClass.ONLY_SIM;
-			Assert.AreEqual(MessageClass.ONLY_SIM,pkt.MessageClass);
-			pkt.MessageClass=MessageClass.TO_BE_STORED_FROM_ME;
-			Assert.AreEqual(MessageClass.TO_BE_STORED_FROM_ME,pkt.MessageClass);
-			pkt.MessageClass=MessageClass.SPECIAL_TO_ANDROID_PHONE;
-			Assert.AreEqual(MessageClass.SPECIAL_TO_ANDROID_PHONE,pkt.MessageClass);
+			pkt.MessageClass=MessageClass.Class0;
+			Assert.AreEqual(MessageClass.Class0,pkt.MessageClass);
+			pkt.MessageClass=MessageClass.Class1;
+			Assert.AreEqual(MessageClass.Class1,pkt.MessageClass);
+			pkt.MessageClass=MessageClass.Class2;
+			Assert.AreEqual(MessageClass.Class2,pkt.MessageClass);
+			pkt.MessageClass=MessageClass.Class3;
+			Assert.AreEqual(MessageClass.Class3,pkt.MessageClass);
 		}
 
 		[Test(Description="Tests RejectDuplicates property")]
@@ -74,14 +74,14 @@ namespace LanteRia.LibXMS2.NTests
 		[Test(Description="Tests Validity property")]
 		public void TestValidity()
 		{
-			pkt.Validity=ValidityType.NOT_REQUIRED;
-			Assert.AreEqual(ValidityType.NOT_REQUIRED,pkt.Validity);
-			pkt.Validity=ValidityType.ONLY_MOBILE_NO_FOR_TIME_PERIOD;
-			Assert.AreEqual(ValidityType.ONLY_MOBILE_NO_FOR_TIME_PERIOD,pkt.Validity);
-			pkt.Validity=ValidityType.TILL_MOBILE_RECEIVES_SMS;
-			Assert.AreEqual(ValidityType.TILL_MOBILE_RECEIVES_SMS,pkt.Validity);
-			pkt.Validity=ValidityType.TILL_MOBILE_RECEIVES_SMS_FOR_GIVEN_TIME;
-			Assert.AreEqual(ValidityType.TILL_MOBILE_RECEIVES_SMS_FOR_GIVEN_TIME,pkt.Validity);
+			pkt.Validity=ValidityType.NotPresent;
+			Assert.AreEqual(ValidityType.NotPresent,pkt.Validity);
+			pkt.Validity=ValidityType.Enhanced;
+			Assert.AreEqual(ValidityType.Enhanced,pkt.Validity);
+			pkt.Validity=ValidityType.Absolute;
+			Assert.AreEqual(ValidityType.Absolute,pkt.Validity);
+			pkt.Validity=ValidityType.Relative;
+			Assert.AreEqual(ValidityType.Relative,pkt.Validity);
 		}
 
 		[Test(Description="Tests DestinationAddress property")]
@@ -116,30 +116,30 @@ namespace LanteRia.LibXMS2.NTests
 		[Test(Description="Tests MessageText property")]
 		public void TestMessageText()
 		{
-			// MessageLength follows the encoding: one unit per character for DEFAULT and _8BIT,
-			// two bytes per character for UNICODE. For example, "hellohello" gives 10, 10 and then
+			// MessageLength follows the encoding: one unit per character for GSM and OCTET,
+			// two bytes per character for UCS2. For example, "hellohello" gives 10, 10 and then
 			// 20.
-			pkt.MessageEncoding=EncodingType.DEFAULT;
+			pkt.MessageEncoding=EncodingType.GSM;
 			pkt.MessageText="AlviTo !!";
 			Assert.AreEqual("AlviTo !!",pkt.MessageText);
-			Assert.AreEqual(11,pkt.MessageLength);
-			pkt.MessageEncoding=EncodingType.DEFAULT;
+			Assert.AreEqual(9,pkt.MessageLength);
+			pkt.MessageEncoding=EncodingType.GSM;
 			pkt.MessageText="hellohello";
 			Assert.AreEqual("hellohello",pkt.MessageText);
 			Assert.AreEqual(10,pkt.MessageLength);
 			// Changing the encoding keeps the stored text and recomputes the length without
 			// setting MessageText again.
-			pkt.MessageEncoding=EncodingType._8BIT;
+			pkt.MessageEncoding=EncodingType.OCTET;
 			Assert.AreEqual(10,pkt.MessageLength);
-			pkt.MessageEncoding=EncodingType.UNICODE;
+			pkt.MessageEncoding=EncodingType.UCS2;
 			Assert.AreEqual(20,pkt.MessageLength);
-			pkt.MessageEncoding=EncodingType.UNICODE;
-			// This string has 8 UTF-16 code units, so UNICODE gives 16.
+			pkt.MessageEncoding=EncodingType.UCS2;
+			// This string has 8 UTF-16 code units, so UCS2 gives 16.
 			pkt.MessageText="सुप्रभात";
 			Assert.AreEqual("सुप्रभात",pkt.MessageText);
 			Assert.AreEqual(16,pkt.MessageLength);
-			// Under RESERVED the text reads back as null.
-			pkt.MessageEncoding=EncodingType.RESERVED;
+			// Under Reserved the text reads back as null.
+			pkt.MessageEncoding=EncodingType.Reserved;
 			Assert.AreEqual(null,pkt.MessageText);
 		}
 
@@ -161,13 +161,13 @@ namespace LanteRia.LibXMS2.NTests
 			pkt.RejectDuplicates=false;
 			pkt.DestinationAddress_ToA=145;
 			pkt.DestinationAddress="919000000012";
-			pkt.Validity=ValidityType.TILL_MOBILE_RECEIVES_SMS_FOR_GIVEN_TIME; //B1
+			pkt.Validity=ValidityType.Relative; //B1
 			// Four days. It is encoded together with the validity type set on the line before.
 			pkt.Expires=new TimeSpan(4,0,0,0);
-			pkt.MessageClass=MessageClass.NORMAL;
-			pkt.MessageEncoding=EncodingType.UNICODE;
+			pkt.MessageClass=MessageClass.Class0;
+			pkt.MessageEncoding=EncodingType.UCS2;
 			pkt.MessageText="प्रणाम नवीन.NET v.2.0.40607,\r\n" +
-							"How's ज़िन्दगी going\r\nवाह Java !! v.1.5.0";
+							"How's \u095Bिन्दगी going\r\nवाह Java !! v.1.5.0";
 			byte[] txBuf=pkt.GetBytes();
 			Assert.AreEqual(expectedRH,HexEncoding.HEX.GetString(txBuf));
 		}
@@ -183,17 +183,17 @@ namespace LanteRia.LibXMS2.NTests
 				"006300630065007300730021002100"+"0D000A0935093E09390020004A006100760061002000210021";
 			byte[] buf=HexEncoding.HEX.GetBytes(expectedRH);
 			SmsSubmitPacket smsPkt=SmsSubmitPacket.Parse(buf);
-			// The parsed class is ONLY_SIM, not the NORMAL used in TestGetBytes, so these bytes
+			// The parsed class is Class1, not the Class0 used in TestGetBytes, so these bytes
 			// differ from that test in more than the text.
-			Assert.AreEqual(MessageClass.ONLY_SIM,smsPkt.MessageClass);
-			Assert.AreEqual(EncodingType.UNICODE,smsPkt.MessageEncoding);
+			Assert.AreEqual(MessageClass.Class1,smsPkt.MessageClass);
+			Assert.AreEqual(EncodingType.UCS2,smsPkt.MessageEncoding);
 			// The address is read back with a leading '+'.
 			Assert.AreEqual("+919000000012",smsPkt.DestinationAddress);
 			Assert.AreEqual(true,smsPkt.WantsDeliveryReport);
 			Assert.AreEqual(true,smsPkt.ReplyPathExists);
 			Assert.AreEqual(false,smsPkt.RejectDuplicates);
 			Assert.AreEqual(false,smsPkt.UserDataHeaderExists);
-			Assert.AreEqual(ValidityType.TILL_MOBILE_RECEIVES_SMS_FOR_GIVEN_TIME,smsPkt.Validity);
+			Assert.AreEqual(ValidityType.Relative,smsPkt.Validity);
 			Assert.AreEqual(new TimeSpan(4,0,0,0),smsPkt.Expires);
 			Assert.AreEqual("प्रणाम नवीन.NET,\r\nSMS in हिन्दी ।\r\n जवाब दो । Success!!\r\nवाह Java !!",smsPkt.MessageText);
 		}

@@ -90,7 +90,7 @@ namespace LanteRia.LibXMS2.NTests
             byte[] service = { 0x91, 0x98, 0x91, 0x03, 0x00, 0x99 };
             byte type2 = 0x91;
             byte ol2 = 7;
-            byte[] smsc = { 0x01, 0x13, 0x31, 0x69, 0x64, 0x6f };
+            byte[] smsc = { 0x01, 0x10, 0x00, 0x00, 0x00, 0x5f };
             byte type3 = 0x81;
             byte ol3 = 11;
             // Type 0xd0 marks an alphanumeric address packed as GSM septets, so ten semi-octets
@@ -99,7 +99,7 @@ namespace LanteRia.LibXMS2.NTests
             // Type 0x91 is international, so a plus sign is prefixed to the nibble-swapped digits.
             Assert.AreEqual("+919891030099", Utility.BytesToPhone(type2, ol2, 1, service));
             // Type 0x81 gives no prefix; eleven digits fill six bytes, the last padded with 0xF,
-            // seen as 0x6f.
+            // seen as 0x5f.
             Assert.AreEqual("01100000005", Utility.BytesToPhone(type3, ol3, 0, smsc));
         }
 
@@ -114,12 +114,12 @@ namespace LanteRia.LibXMS2.NTests
             byte ot1 = 0xd0;
             byte[] service = null;
 
-            byte[] smsc = { 0x01, 0x13, 0x31, 0x69, 0x64, 0x6f };
+            byte[] smsc = { 0x01, 0x10, 0x00, 0x00, 0x00, 0x5f };
             string type2 = "01100000005";
             byte ot2 = 0x81;
             byte[] service2 = null;
 
-            byte[] service3 = { 0x91, 0x98, 0x11, 0x61, 0x89, 0x74 };
+            byte[] service3 = { 0x91, 0x98, 0x00, 0x00, 0x00, 0x04 };
             string type3 = "+919800000004";
             byte ot3 = 0x91;
             byte[] service4 = null;
@@ -235,11 +235,11 @@ namespace LanteRia.LibXMS2.NTests
             // The data coding scheme picks the alphabet: 24 gives Unicode, 17 gives GSM, 245 gives
             // Hex, as asserted below.
             byte data1 = 24;
-            EncodingType et1 = EncodingType.Unicode;
+            EncodingType et1 = EncodingType.UCS2;
             byte data2 = 17;
-            EncodingType et2 = EncodingType.Gsm;
+            EncodingType et2 = EncodingType.GSM;
             byte data3 = 245;
-            EncodingType et3 = EncodingType.Hex;
+            EncodingType et3 = EncodingType.OCTET;
             Assert.AreEqual(et1, Utility.GetEncoding(data1));
             Assert.AreEqual(et2, Utility.GetEncoding(data2));
             Assert.AreEqual(et3, Utility.GetEncoding(data3));
@@ -253,11 +253,11 @@ namespace LanteRia.LibXMS2.NTests
         {
             // The same coding bytes also carry the message class, read from their low bits.
             byte data1 = 24;
-            MessageClass et1 = MessageClass.Operator;
+            MessageClass et1 = MessageClass.Class0;
             byte data2 = 17;
-            MessageClass et2 = MessageClass.Phone;
+            MessageClass et2 = MessageClass.Class1;
             byte data3 = 246;
-            MessageClass et3 = MessageClass.Volatile;
+            MessageClass et3 = MessageClass.Class2;
             Assert.AreEqual(et1, Utility.GetMessageClass(data1));
             Assert.AreEqual(et2, Utility.GetMessageClass(data2));
             Assert.AreEqual(et3, Utility.GetMessageClass(data3));

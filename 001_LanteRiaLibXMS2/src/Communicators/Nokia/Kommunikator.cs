@@ -2,6 +2,7 @@ using System;
 using System.IO.Ports;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Management;
 using LanteRia.LibXMS2.Communicators.Basic;
 using System.Collections;
@@ -73,9 +74,11 @@ namespace LanteRia.LibXMS2.Communicators.Nokia
             this.port= port;
             string reply= null;
 
-            // The handler is attached before the first command so no reply bytes are missed;
+            // The reader starts before the first command so no reply bytes are missed;
             // GetReply only sees what the queue has collected.
-            this.port.ReceivedEvent += new SerialReceivedEventHandler(queue.BytesRecieved);
+            Thread reader = new Thread(ReadPort);
+            reader.IsBackground = true;
+            reader.Start(this.port);
 
             /* Disable Echo */
             this.port.Write("ATE0\r\n");
@@ -357,7 +360,7 @@ namespace LanteRia.LibXMS2.Communicators.Nokia
                     break;
                 try {
                     if (i % 2 == 0) {
-                        Packet p = SmsParser.Parse(ascii.GetBytes(line));
+                        Object p = SmsParser.Parse(ascii.GetBytes(line));
                         // Continue skips i++, so a null packet shifts the odd/even pairing for the
                         // rest of the reply.
                         if (p == null) continue;
@@ -533,6 +536,29 @@ namespace LanteRia.LibXMS2.Communicators.Nokia
             }
             port.Dispose();
             port = null;
+        }
+
+        /// <summary>
+        /// Hands what the port receives to the queue while the port is open; Dispose ends it by
+        /// closing the port. A reply is handed on once no more of it arrives, so that it comes whole.
+        /// </summary>
+        private void ReadPort(object state) {
+            SerialPort p = (SerialPort)state;
+            int seen = 0;
+            try {
+                while (p.IsOpen) {
+                    Thread.Sleep(10);
+                    int n = p.BytesToRead;
+                    if (n > 0 && n == seen) {
+                        queue.BytesRecieved(p, null);
+                        n = 0;
+                    }
+                    seen = n;
+                }
+            }
+            catch (Exception) {
+                /* the port was closed */
+            }
         }
 
         private string GetReply(bool i) {
