@@ -24,9 +24,9 @@ namespace AlviTo.MyExams
         #region Controls
 
         private System.Windows.Forms.ToolStripDropDownButton cmbModems;
-        private System.Windows.Forms.RaftingContainer leftRaftingContainer;
-        private System.Windows.Forms.RaftingContainer rightRaftingContainer;
-        private System.Windows.Forms.RaftingContainer bottomRaftingContainer;
+        private System.Windows.Forms.ToolStripPanel leftRaftingContainer;
+        private System.Windows.Forms.ToolStripPanel rightRaftingContainer;
+        private System.Windows.Forms.ToolStripPanel bottomRaftingContainer;
         private System.Windows.Forms.ToolStripLabel lblModem;
         private System.Windows.Forms.ToolStripButton btnStart;
         private System.ComponentModel.IContainer components;
@@ -154,9 +154,9 @@ namespace AlviTo.MyExams
             this.unsentToolStripMenuItem = new ToolStripMenuItem();
             this.fetchToolStripButton = new ToolStripButton();
             this.lblStatusMsg = new ToolStripLabel();
-            this.leftRaftingContainer = new RaftingContainer();
-            this.rightRaftingContainer = new RaftingContainer();
-            this.bottomRaftingContainer = new RaftingContainer();
+            this.leftRaftingContainer = new ToolStripPanel();
+            this.rightRaftingContainer = new ToolStripPanel();
+            this.bottomRaftingContainer = new ToolStripPanel();
             this.tabbedPane = new System.Windows.Forms.TabControl();
             this.tabPhoneInfo = new System.Windows.Forms.TabPage();
             this.txtPhoneInfo = new System.Windows.Forms.TextBox();
@@ -166,7 +166,7 @@ namespace AlviTo.MyExams
             this.listPB = new System.Windows.Forms.ListView();
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);
             ToolStrip topToolStrip = new ToolStrip();
-            RaftingContainer topRaftingContainer = new RaftingContainer();
+            ToolStripPanel topRaftingContainer = new ToolStripPanel();
             ToolStripDropDownButton messageStoreToolStripButton = new ToolStripDropDownButton();
             ColumnHeader columnHeader1 = new System.Windows.Forms.ColumnHeader("");
             ColumnHeader columnHeader2 = new System.Windows.Forms.ColumnHeader("");
@@ -195,16 +195,12 @@ namespace AlviTo.MyExams
             ContextMenuStrip ctxPBDeletePB = new ContextMenuStrip(this.components);
             ToolStripMenuItem mctxPBDeletePB = new ToolStripMenuItem();
             topToolStrip.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(topRaftingContainer)).BeginInit();
             topRaftingContainer.SuspendLayout();
             tabComposer.SuspendLayout();
             ctxMessages.SuspendLayout();
             ctxPBDeletePB.SuspendLayout();
             this.toolsPB.SuspendLayout();
             this.toolsMessages.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.leftRaftingContainer)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.rightRaftingContainer)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.bottomRaftingContainer)).BeginInit();
             this.tabbedPane.SuspendLayout();
             this.tabPhoneInfo.SuspendLayout();
             this.tabMessages.SuspendLayout();
@@ -219,26 +215,23 @@ namespace AlviTo.MyExams
 															this.btnStart});
             topToolStrip.Location = new System.Drawing.Point(0, 0);
             topToolStrip.Name = "myToolStrip";
-            topToolStrip.Raft = System.Windows.Forms.RaftingSides.Top;
+            topToolStrip.Stretch = true;
             topToolStrip.Size = new System.Drawing.Size(194, 53);
             topToolStrip.TabIndex = 0;
             // 
             // listofModemsToolStripDropDownButton
             // 
             this.cmbModems.Name = "cmbModems";
-            this.cmbModems.SettingsKey = "MainForm.listofModemsToolStripDropDownButton";
             this.cmbModems.Text = "List of Modems";
             // 
             // lblModem
             // 
             this.lblModem.Name = "lblModem";
-            this.lblModem.SettingsKey = "MainForm.lblModem";
             // 
             // startToolStripButton
             // 
             this.btnStart.Enabled = false;
             this.btnStart.Name = "btnStart";
-            this.btnStart.SettingsKey = "MainForm.startToolStripButton";
             this.btnStart.Text = "Start Connection";
             this.btnStart.Click += new System.EventHandler(this.startCommunication);
             // 
@@ -255,20 +248,17 @@ namespace AlviTo.MyExams
 																				  this.phoneToolStripMenuItem,
 																				  this.sIMToolStripMenuItem});
             messageStoreToolStripButton.Name = "messageStoreToolStripButton";
-            messageStoreToolStripButton.SettingsKey = "MainForm.messageStoreToolStripButton";
             messageStoreToolStripButton.Text = "Message &Store";
             messageStoreToolStripButton.DropDownItemClicked += new ToolStripItemClickedEventHandler(this.storeSelected);
             // 
             // phoneToolStripMenuItem
             // 
             this.phoneToolStripMenuItem.Name = "phoneToolStripMenuItem";
-            this.phoneToolStripMenuItem.SettingsKey = "MainForm.phoneToolStripMenuItem";
             this.phoneToolStripMenuItem.Text = "&Phone";
             // 
             // sIMToolStripMenuItem
             // 
             this.sIMToolStripMenuItem.Name = "sIMToolStripMenuItem";
-            this.sIMToolStripMenuItem.SettingsKey = "MainForm.sIMToolStripMenuItem";
             this.sIMToolStripMenuItem.Text = "&SIM";
             // 
             // columnHeader1
@@ -295,52 +285,44 @@ namespace AlviTo.MyExams
             // phoneToolStripMenuItems
             // 
             phoneToolStripMenuItems.Name = "sIMToolStripMenuItem1";
-            phoneToolStripMenuItems.SettingsKey = "MainForm.sIMToolStripMenuItem1";
             phoneToolStripMenuItems.Tag = "SM";
             phoneToolStripMenuItems.Text = "&SIM";
             // 
             // pBToolStripMenuItems
             // 
             pBToolStripMenuItems.Name = "pBToolStripMenuItem";
-            pBToolStripMenuItems.SettingsKey = "MainForm.pBToolStripMenuItem";
             pBToolStripMenuItems.Tag = "ME";
             pBToolStripMenuItems.Text = "&Phone";
             // 
             // toolStripSeparator1
             // 
             toolStripSeparator1.Name = "toolStripSeparator1";
-            toolStripSeparator1.SettingsKey = "MainForm.toolStripSeparator1";
             // 
             // missedCallsToolStripMenuItem
             // 
             missedCallsToolStripMenuItem.Name = "missedCallsToolStripMenuItem";
-            missedCallsToolStripMenuItem.SettingsKey = "MainForm.missedCallsToolStripMenuItem";
             missedCallsToolStripMenuItem.Tag = "MC";
             missedCallsToolStripMenuItem.Text = "&Missed Calls";
             // 
             // dialledCallsToolStripMenuItem
             // 
             dialledCallsToolStripMenuItem.Name = "dialledCallsToolStripMenuItem";
-            dialledCallsToolStripMenuItem.SettingsKey = "MainForm.dialledCallsToolStripMenuItem";
             dialledCallsToolStripMenuItem.Tag = "DC";
             dialledCallsToolStripMenuItem.Text = "&Dialled Calls";
             // 
             // receivedCallsToolStripMenuItem
             // 
             receivedCallsToolStripMenuItem.Name = "receivedCallsMenuItem";
-            receivedCallsToolStripMenuItem.SettingsKey = "MainForm.toolStripMenuItem1";
             receivedCallsToolStripMenuItem.Tag = "RC";
             receivedCallsToolStripMenuItem.Text = "&Received Calls";
             // 
             // toolStripSeparator2
             // 
             toolStripSeparator2.Name = "toolStripSeparator2";
-            toolStripSeparator2.SettingsKey = "MainForm.toolStripSeparator2";
             // 
             // fixedDiallingToolStripMenuItem
             // 
             fixedDiallingToolStripMenuItem.Name = "fixedDiallingMenuItem";
-            fixedDiallingToolStripMenuItem.SettingsKey = "MainForm.toolStripMenuItem2";
             fixedDiallingToolStripMenuItem.Tag = "FD";
             fixedDiallingToolStripMenuItem.Text = "&Fixed Dialling";
             // 
@@ -538,7 +520,6 @@ namespace AlviTo.MyExams
             // 
             mctxMsgDelete.DisplayStyle = ToolStripItemDisplayStyle.Text;
             mctxMsgDelete.Name = "mctxMsgDelete";
-            mctxMsgDelete.SettingsKey = "MainForm.mctxMsgDelete";
             mctxMsgDelete.Text = "&Delete Message";
             mctxMsgDelete.Click += new System.EventHandler(this.deleteSM);
             // 
@@ -555,7 +536,6 @@ namespace AlviTo.MyExams
             // 
             mctxPBDeletePB.DisplayStyle = ToolStripItemDisplayStyle.Text;
             mctxPBDeletePB.Name = "mctxPBDelete";
-            mctxPBDeletePB.SettingsKey = "MainForm.mctxMsgDelete";
             mctxPBDeletePB.Text = "&Delete Contact";
             mctxPBDeletePB.Click += new System.EventHandler(this.deletePB);
             // 
@@ -570,7 +550,6 @@ namespace AlviTo.MyExams
 															this.btnAddContact});
             this.toolsPB.Location = new System.Drawing.Point(3, 3);
             this.toolsPB.Name = "toolsPB";
-            this.toolsPB.Raft = System.Windows.Forms.RaftingSides.Bottom;
             this.toolsPB.Size = new System.Drawing.Size(456, 35);
             this.toolsPB.TabIndex = 0;
             this.toolsPB.Text = "Phone Book";
@@ -587,7 +566,6 @@ namespace AlviTo.MyExams
 																					 toolStripSeparator2,
 																					 fixedDiallingToolStripMenuItem});
             this.phoneBookToolStripButton.Name = "phoneBookToolStripButton";
-            this.phoneBookToolStripButton.SettingsKey = "MainForm.phoneBookToolStripButton";
             this.phoneBookToolStripButton.Text = "Phone &Book";
             this.phoneBookToolStripButton.DropDownItemClicked += new ToolStripItemClickedEventHandler(this.phoneBookSelected);
             // 
@@ -595,7 +573,6 @@ namespace AlviTo.MyExams
             // 
             this.txtLocation.AutoToolTip = true;
             this.txtLocation.Name = "txtLocation";
-            this.txtLocation.SettingsKey = "MainForm.toolStripTextBox1";
             this.txtLocation.Size = new System.Drawing.Size(100, 35);
             this.txtLocation.Text = "ID";
             this.txtLocation.ToolTipText = "Location in Address Book";
@@ -604,7 +581,6 @@ namespace AlviTo.MyExams
             // 
             this.txtName.AutoToolTip = true;
             this.txtName.Name = "txtName";
-            this.txtName.SettingsKey = "MainForm.aToolStripButton";
             this.txtName.Size = new System.Drawing.Size(100, 35);
             this.txtName.Text = "Name";
             this.txtName.ToolTipText = "Name of Contact";
@@ -613,7 +589,6 @@ namespace AlviTo.MyExams
             // 
             this.txtPhone.AutoToolTip = true;
             this.txtPhone.Name = "txtPhone";
-            this.txtPhone.SettingsKey = "MainForm.phoneToolStripButton";
             this.txtPhone.Size = new System.Drawing.Size(100, 35);
             this.txtPhone.Text = "Phone";
             this.txtPhone.ToolTipText = "Phone Number";
@@ -621,7 +596,6 @@ namespace AlviTo.MyExams
             // btnAddContact
             // 
             this.btnAddContact.Name = "btnAddContact";
-            this.btnAddContact.SettingsKey = "MainForm.addContactToolStripButton";
             this.btnAddContact.Text = "Add Contact";
             this.btnAddContact.Click += new System.EventHandler(this.addContact);
             // 
@@ -635,7 +609,6 @@ namespace AlviTo.MyExams
 																  this.lblStatusMsg});
             this.toolsMessages.Location = new System.Drawing.Point(3, 3);
             this.toolsMessages.Name = "toolsMessages";
-            this.toolsMessages.Raft = System.Windows.Forms.RaftingSides.Bottom;
             this.toolsMessages.Size = new System.Drawing.Size(456, 36);
             this.toolsMessages.TabIndex = 2;
             this.toolsMessages.Text = "toolStrip1";
@@ -649,45 +622,38 @@ namespace AlviTo.MyExams
 																						 this.sentToolStripMenuItem,
 																						 this.unsentToolStripMenuItem});
             this.messageFolderToolStripButton.Name = "messageFolderToolStripButton";
-            this.messageFolderToolStripButton.SettingsKey = "MainForm.messageFolderToolStripButton";
             this.messageFolderToolStripButton.Text = "&Message Folder";
             this.messageFolderToolStripButton.DropDownItemClicked += new ToolStripItemClickedEventHandler(this.folderSelected);
             // 
             // readToolStripMenuItem
             // 
             this.readToolStripMenuItem.Name = "readToolStripMenuItem";
-            this.readToolStripMenuItem.SettingsKey = "MainForm.readToolStripMenuItem";
             this.readToolStripMenuItem.Text = "&Read";
             // 
             // unreadToolStripMenuItem
             // 
             this.unreadToolStripMenuItem.Name = "unreadToolStripMenuItem";
-            this.unreadToolStripMenuItem.SettingsKey = "MainForm.unreadToolStripMenuItem";
             this.unreadToolStripMenuItem.Text = "&Unread";
             // 
             // sentToolStripMenuItem
             // 
             this.sentToolStripMenuItem.Name = "sentToolStripMenuItem";
-            this.sentToolStripMenuItem.SettingsKey = "MainForm.sentToolStripMenuItem";
             this.sentToolStripMenuItem.Text = "&Sent";
             // 
             // unsentToolStripMenuItem
             // 
             this.unsentToolStripMenuItem.Name = "unsentToolStripMenuItem";
-            this.unsentToolStripMenuItem.SettingsKey = "MainForm.unsentToolStripMenuItem";
             this.unsentToolStripMenuItem.Text = "U&nsent";
             // 
             // fetchToolStripButton
             // 
             this.fetchToolStripButton.Name = "fetchToolStripButton";
-            this.fetchToolStripButton.SettingsKey = "MainForm.fetchToolStripButton";
             this.fetchToolStripButton.Text = "&Fetch";
             this.fetchToolStripButton.Click += new System.EventHandler(this.fetchMessages);
             // 
             // lblStatusMsg
             // 
             this.lblStatusMsg.Name = "lblStatusMsg";
-            this.lblStatusMsg.SettingsKey = "MainForm.statusToolStripButton";
             this.lblStatusMsg.Text = "Status";
             // 
             // leftRaftingContainer
@@ -817,7 +783,6 @@ namespace AlviTo.MyExams
             this.Text = "My eXaMS App";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
             topToolStrip.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(topRaftingContainer)).EndInit();
             topRaftingContainer.ResumeLayout(false);
             topRaftingContainer.PerformLayout();
             tabComposer.ResumeLayout(false);
@@ -827,9 +792,6 @@ namespace AlviTo.MyExams
             this.toolsPB.ResumeLayout(false);
             this.toolsPB.PerformLayout();
             this.toolsMessages.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this.leftRaftingContainer)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.rightRaftingContainer)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.bottomRaftingContainer)).EndInit();
             this.tabbedPane.ResumeLayout(false);
             this.tabPhoneInfo.ResumeLayout(false);
             this.tabMessages.ResumeLayout(false);

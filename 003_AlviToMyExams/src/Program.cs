@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
-using AlviTo.LanteRia;
 
 [assembly: AssemblyProduct("MyExams, The Program")]
 [assembly: AssemblyTitle("Student's Assistant")]
@@ -22,7 +21,6 @@ namespace AlviTo.MyExams {
     [STAThread]
     static void Main() {
       Application.EnableVisualStyles();
-      Application.EnableRTLMirroring();
       Application.Run(new MainForm());
     }
 	}
