@@ -64,7 +64,7 @@ namespace LanteRia.LibXMS2
         #endregion
 
         /// <summary>
-        /// Event handler for the DataReceived event of the modem serial port.
+        /// Takes what the modem serial port has received (Kommunikator's reader calls it as data arrives).
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="args"></param>

@@ -45,7 +45,7 @@ namespace LanteRia.LibXMS2.NTests
         [Test(Description = "Connect and phone information")]
         public void TestPhoneInformation()
         {
-            Assert.IsInstanceOfType(typeof(Kommunikator), comm);
+            Assert.IsInstanceOf<Kommunikator>(comm);
             Assert.AreEqual("Nokia", comm.Manufacturer);
             Assert.AreEqual("Nokia 6230", comm.Model);
             Assert.AreEqual("V 05.50\r\n24-03-05\r\nRM-72\r\n", comm.Revision);
