@@ -106,15 +106,8 @@ namespace LanteRia.LibXMS2
             if (packet.len_recipient != 0)
                 packet.recipient_no = Utility.ReadAddress(bytes, ref s, (packet.len_recipient + 1) / 2, out packet.toa_recipient);
 
-            packet.scts = new Byte[7];
-            Array.Copy(bytes, ++s, packet.scts, 0, packet.scts.Length);
-            Utility.Swap(packet.scts, 0, packet.scts.Length);
-            s += packet.scts.Length - 1;
-
-            packet.dt = new Byte[7];
-            Array.Copy(bytes, ++s, packet.dt, 0, packet.dt.Length);
-            Utility.Swap(packet.dt, 0, packet.dt.Length);
-            s += packet.dt.Length - 1;
+            packet.scts = Utility.ReadSemiOctets(bytes, ref s, 7);
+            packet.dt = Utility.ReadSemiOctets(bytes, ref s, 7);
 
             packet.status = bytes[++s];
             /* end PDU stuff */

@@ -92,16 +92,24 @@ namespace LanteRia.LibXMS2
             }
 
         /// <summary>
-        /// Reads an address field from the byte after s: its type, then size octets, swapped into reading order. Leaves s on the field's last byte.
+        /// Reads the size octets after s, swapped into reading order. Leaves s on the last of them.
+        /// </summary>
+        internal static Byte[] ReadSemiOctets(Byte[] bytes, ref Int32 s, Int32 size)
+            {
+            Byte[] octets = new Byte[size];
+            Array.Copy(bytes, ++s, octets, 0, size);
+            s += size - 1;
+            Swap(octets, 0, size);
+            return octets;
+            }
+
+        /// <summary>
+        /// Reads an address field from the byte after s: its type, then size octets in reading order. Leaves s on the field's last byte.
         /// </summary>
         internal static Byte[] ReadAddress(Byte[] bytes, ref Int32 s, Int32 size, out Byte toa)
             {
             toa = bytes[++s];
-            Byte[] number = new Byte[size];
-            Array.Copy(bytes, ++s, number, 0, size);
-            s += size - 1;
-            Swap(number, 0, size);
-            return number;
+            return ReadSemiOctets(bytes, ref s, size);
             }
 
         /// <summary>

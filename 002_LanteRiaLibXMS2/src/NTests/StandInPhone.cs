@@ -21,11 +21,11 @@ namespace LanteRia.LibXMS2.NTests
             folder = Path.Combine(Path.GetTempPath(), "xms-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             Device = Path.Combine(folder, "ttyPhone");
+            // Read by Modem.GetModems here and by the phone, which inherits it.
             Environment.SetEnvironmentVariable("WMI_STUB_DIR", Path.Combine(folder, "wmi"));
             string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "phone.py");
             ProcessStartInfo start = new ProcessStartInfo("python3", "\"" + script + "\" --watch-stdin \"" + Device + "\"" + (vendor == null ? "" : " --vendor " + vendor));
             start.UseShellExecute = false;
-            start.EnvironmentVariables["WMI_STUB_DIR"] = Path.Combine(folder, "wmi");
             start.RedirectStandardOutput = true;
             // The phone stops when this input closes, also when the tests end without Dispose.
             start.RedirectStandardInput = true;
