@@ -360,7 +360,7 @@ namespace AlviTo.MyExams
             tabComposer.Size = new System.Drawing.Size(462, 377);
             tabComposer.TabIndex = 3;
             tabComposer.Text = "Composer";
-            tabComposer.Enter += new System.EventHandler(this.composerShown);
+            this.tabbedPane.Selected += new TabControlEventHandler(this.composerShown);
             // 
             // cmbMessageStore
             // 
@@ -1105,9 +1105,11 @@ namespace AlviTo.MyExams
             return MessageStore.SIM;
         }
 
-        private void composerShown(object sender, System.EventArgs e)
+        private void composerShown(object sender, TabControlEventArgs e)
         {
-            // These run every time the Composer tab is entered, so any choices made earlier are
+            if(e.TabPage.Name!="tabComposer")
+                return;
+            // These run every time the Composer tab is chosen, so any choices made earlier are
             // reset to GSM, Phone and Class 1.
             this.cmbEncoding.SelectedIndex = 0;
             this.cmbMessageStore.SelectedIndex = 0;
