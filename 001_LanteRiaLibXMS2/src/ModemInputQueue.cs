@@ -42,18 +42,17 @@ namespace LanteRia.LibXMS2
 
             do
                 {
-                if (q.Count == 0)
+                lock (o)
                     {
-                    waiting = true;
-
-                    lock (o)
+                    while (q.Count == 0)
                         {
+                        waiting = true;
                         Monitor.Wait(o);
+                        waiting = false;
                         }
-                    waiting = false;
-                    }
 
-                temp = q.Dequeue();
+                    temp = q.Dequeue();
+                    }
                 message += temp;
                 }
             while (!immediate && (temp.IndexOf("OK") < 0) && (temp.IndexOf("ERROR") < 0));
@@ -72,11 +71,13 @@ namespace LanteRia.LibXMS2
             {
             SerialPort p = sender as SerialPort;
 
-            q.Enqueue(p.ReadExisting());
-
-            if (waiting)
             lock(o)
-                Monitor.Pulse(o);
+                {
+                q.Enqueue(p.ReadExisting());
+
+                if (waiting)
+                    Monitor.Pulse(o);
+                }
             }
 
         private object o = new Object();

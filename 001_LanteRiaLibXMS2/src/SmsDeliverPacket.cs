@@ -172,24 +172,28 @@ namespace LanteRia.LibXMS2
             sender = Utility.BytesToPhone(toa_sender, len_sender, 0, sender_no);
             smsc = Utility.BytesToPhone(toa_smsc, len_smsc, 1, smsc_no);
 
+            // octets of the user data header (e.g. of a part of a long message), which the text follows
+            Int32 udh = UserDataHeaderExists ? msg[0] + 1 : 0;
+
             switch (Utility.GetEncoding(dcs))
                 {
                 case EncodingType.GSM:
                     {
                     text = GsmEncoding.GSM.GetString(msg);
-                    text = text.Substring(0, udl);
+                    // the header with its fill bits takes whole septets
+                    text = text.Substring((udh * 8 + 6) / 7, udl - (udh * 8 + 6) / 7);
                     text = GsmHelper.Unescape(text);
                     }
                     break;
 
                 case EncodingType.OCTET:
                     {
-                    text = System.Text.Encoding.ASCII.GetString(msg, 0, msg.Length);
+                    text = System.Text.Encoding.ASCII.GetString(msg, udh, msg.Length - udh);
                     }
                     break;
                 case EncodingType.UCS2:
                     {
-                    text = System.Text.Encoding.BigEndianUnicode.GetString(msg, 0, msg.Length);
+                    text = System.Text.Encoding.BigEndianUnicode.GetString(msg, udh, msg.Length - udh);
                     }
                     break;
                 default:

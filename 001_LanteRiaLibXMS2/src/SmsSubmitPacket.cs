@@ -293,16 +293,19 @@ namespace LanteRia.LibXMS2
             Array.Copy(bytes, ++s, ud, 0, ud.Length);
             /* end PDU stuff */
 
+            // octets of the user data header, which the text follows; in GSM it takes whole septets
+            Int32 udh = packet.UserDataHeaderExists ? ud[0] + 1 : 0;
+
             switch (packet.MessageEncoding)
                 {
                 case EncodingType.GSM:
-                    packet.text = GsmHelper.Unescape(GsmEncoding.GSM.GetString(ud).Substring(0, udl));
+                    packet.text = GsmHelper.Unescape(GsmEncoding.GSM.GetString(ud).Substring((udh * 8 + 6) / 7, udl - (udh * 8 + 6) / 7));
                     break;
                 case EncodingType.OCTET:
-                    packet.text = Encoding.ASCII.GetString(ud);
+                    packet.text = Encoding.ASCII.GetString(ud, udh, ud.Length - udh);
                     break;
                 case EncodingType.UCS2:
-                    packet.text = Encoding.BigEndianUnicode.GetString(ud);
+                    packet.text = Encoding.BigEndianUnicode.GetString(ud, udh, ud.Length - udh);
                     break;
                 }
 

@@ -65,6 +65,7 @@ namespace LanteRia.LibXMS2
         public void Initialize()
             {
             SerialPort port = null;
+            Boolean connected = false;
 
             if (modem == null)
                 throw new ModemException(ModemErrorType.NoModem, new ArgumentNullException());
@@ -96,6 +97,7 @@ namespace LanteRia.LibXMS2
 
                 if (communikator == null) throw new ModemException(ModemErrorType.NoCommunicatorFound, new Exception("No communicator found for \"" + provider + "\" modem"));
                 communikator.Initialize(ref port);
+                connected = true;
                 }
             catch (InvalidOperationException ex)
                 {
@@ -116,6 +118,12 @@ namespace LanteRia.LibXMS2
                 {
                 //shouldnt happen
                 throw ex;
+                }
+            finally
+                {
+                // a port that no communicator took into use is closed, so that it can be opened again
+                if (!connected && port != null)
+                    port.Close();
                 }
             }
 

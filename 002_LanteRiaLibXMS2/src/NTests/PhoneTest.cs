@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Text;
 using NUnit.Framework;
 using LanteRia.LibXMS2.Communicators.Basic;
@@ -53,6 +54,7 @@ namespace LanteRia.LibXMS2.NTests
             Assert.AreEqual(80, comm.GetBatteryCharge());
             Assert.AreEqual(17, comm.GetSignalStrength());
             Assert.AreEqual("+919811009998", comm.GetMessageCenter());
+            Assert.AreNotEqual(0, (int)(comm.Capabilities & Capabilities.SupportsPhoneBook));
         }
 
         [Test(Description = "Lists read and unread messages of the SIM")]
@@ -70,6 +72,11 @@ namespace LanteRia.LibXMS2.NTests
             Assert.AreEqual(2, unread[0].ID);
             Assert.AreEqual("+70000000002", ((SmsDeliverPacket)unread[0].Packet).OriginatingAddress);
             Assert.AreEqual("Hutch", ((SmsDeliverPacket)unread[1].Packet).OriginatingAddress);
+            // a PDU of no known type (2) is left out, and the one after it keeps its own index
+            comm.SetMessageStore(MessageStore.Phone);
+            read = Messages(MessageFolder.Read);
+            Assert.AreEqual(1, read.Length);
+            Assert.AreEqual(3, read[0].ID);
         }
 
         [Test(Description = "Deletes a message")]
@@ -81,10 +88,12 @@ namespace LanteRia.LibXMS2.NTests
             Assert.AreEqual(0, Messages(MessageFolder.Sent).Length);
         }
 
-        [Test(Description = "Lists the contacts of the SIM and the phone")]
+        [Test(Description = "Lists the contacts of the SIM, the book chosen on connecting, and the phone")]
         public void TestGetContacts()
         {
-            comm.SetPhoneBook(PhoneBookType.SIM);
+            xms.Dispose();
+            xms = phone.Connect();
+            comm = xms.GetCommunicator();
             PhoneBookEntry entry = comm.GetContacts().FindByLocation(1);
             Assert.AreEqual("Alex Bro", entry.Name);
             Assert.AreEqual("+919800000001", entry.Phone);
@@ -182,8 +191,11 @@ namespace LanteRia.LibXMS2.NTests
         {
             using (StandInPhone phone = new StandInPhone("Siemens"))
             {
+                int open = Directory.GetFiles("/proc/self/fd").Length;
                 ModemException e = Assert.Throws<ModemException>(delegate { phone.Connect(); });
                 Assert.AreEqual(ModemErrorType.NoCommunicatorFound, e.ErrorType);
+                // the port is closed again
+                Assert.LessOrEqual(Directory.GetFiles("/proc/self/fd").Length, open);
             }
         }
     }

@@ -59,6 +59,11 @@ namespace LanteRia.LibXMS2.NTests
             Assert.AreEqual(value2, sdp.MessageText);
             Assert.AreEqual(origin2, sdp.OriginatingAddress);
             Assert.AreEqual(smsc2, sdp.SMSC);
+
+            //Fourth packet, UDH enabled: a part of a long message, its header and one fill bit before the text.
+            bytes = asciiEncoding.GetBytes("00440C911989000000600000408051005130220F0500032A0201A061391D44BFBF01".ToCharArray());
+            sdp = SmsDeliverPacket.Parse(bytes);
+            Assert.AreEqual("Part two", sdp.MessageText);
         }
     }
 }

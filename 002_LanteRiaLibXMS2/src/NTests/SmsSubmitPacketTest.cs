@@ -196,6 +196,9 @@ namespace LanteRia.LibXMS2.NTests
 			Assert.AreEqual(ValidityType.Relative,smsPkt.Validity);
 			Assert.AreEqual(new TimeSpan(4,0,0,0),smsPkt.Expires);
 			Assert.AreEqual("प्रणाम नवीन.NET,\r\nSMS in हिन्दी ।\r\n जवाब दो । Success!!\r\nवाह Java !!",smsPkt.MessageText);
+			// A part of a long message: its user data header comes before the text.
+			smsPkt=SmsSubmitPacket.Parse(HexEncoding.HEX.GetBytes("0041000C911989000000700008160500032A02010050006100720074002000740077006F"));
+			Assert.AreEqual("Part two",smsPkt.MessageText);
 		}
 
         

@@ -8,10 +8,7 @@ namespace LanteRia.LibXMS2.Communicators.Basic
 	[Flags]
 	public enum Capabilities
 	{
-		/// <summary>
-		/// This is zero, so HasFlag reports it as supported for every value.
-		/// </summary>
-		SupportsPhoneBook = 0x00,
+		SupportsPhoneBook = 0x04,
 		SupportsBatteryStatus = 0x01,
 		SupportsSignalStrength = 0x02
 	}

@@ -41,7 +41,8 @@ namespace LanteRia.LibXMS2.Communicators.Nokia
 
         public Capabilities Capabilities {
             get {
-                return Capabilities.SupportsBatteryStatus |
+                return Capabilities.SupportsPhoneBook |
+                    Capabilities.SupportsBatteryStatus |
                     Capabilities.SupportsSignalStrength;
             }
         }
@@ -196,6 +197,11 @@ namespace LanteRia.LibXMS2.Communicators.Nokia
 			if (reply.IndexOf("OK") < 0)
 				throw new CrcException(reply);
 
+			// The probing above leaves the last listed book selected, so "SM" is selected again to
+			// match the limits below.
+			port.Write("AT+CPBS=\"SM\"\r\n");
+			reply= GetReply();
+
 			// Null if the phone has no usable "SM" book; methods that read phoneBook would then
 			// throw a NullReferenceException.
 			phoneBook= (PhoneBookLimits) hashRanges["SM"];
@@ -234,9 +240,10 @@ namespace LanteRia.LibXMS2.Communicators.Nokia
 			foreach(string line in lines) {
 				if (line.StartsWith("OK"))
 					break;
-				// ParseEntry returns null for a line it cannot parse, so the book may hold null
-				// entries.
-				pb.Add(ParseEntry(line, phoneBookType));
+				// ParseEntry returns null for a line it cannot parse; such a line is left out.
+				PhoneBookEntry entry= ParseEntry(line, phoneBookType);
+				if (entry != null)
+					pb.Add(entry);
 			}
 
 			return pb;
@@ -361,10 +368,9 @@ namespace LanteRia.LibXMS2.Communicators.Nokia
                 try {
                     if (i % 2 == 0) {
                         Object p = SmsParser.Parse(ascii.GetBytes(line));
-                        // Continue skips i++, so a null packet shifts the odd/even pairing for the
-                        // rest of the reply.
-                        if (p == null) continue;
-                        messages.Add(new SMS(ord, p));
+                        // A PDU of no known type is left out; i++ still runs, so the pairing holds.
+                        if (p != null)
+                            messages.Add(new SMS(ord, p));
                     }
                     else {
                         string[] split = line.Substring(line.IndexOf(":") + 1).Split(',');
@@ -501,10 +507,9 @@ namespace LanteRia.LibXMS2.Communicators.Nokia
             reply= GetReply(true);
 
 			port.Write(message);
-			reply= GetReply(true);
+			reply= GetReply();
 
-			// Only "ERROR" after position 0 raises; a reply missing both OK and ERROR passes.
-			if (reply.IndexOf("ERROR") > 0)
+			if (reply.IndexOf("OK") < 0)
 				throw new CrcException(reply);
         }
         /// <summary>
@@ -526,7 +531,7 @@ namespace LanteRia.LibXMS2.Communicators.Nokia
 			port.Write(message);
 			reply= GetReply();
 
-			if (reply.IndexOf("ERROR") > 0)
+			if (reply.IndexOf("OK") < 0)
 				throw new CrcException(reply);
         }
 
