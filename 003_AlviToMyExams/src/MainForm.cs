@@ -16,6 +16,7 @@ namespace AlviTo.MyExams
         private LanteRia.LibXMS2.XMS xms = null;
         private ICommunicator comm = null;
         private MessageStore currentMS = MessageStore.SIM;
+        private MessageStore listedMS = MessageStore.SIM;
         private MessageFolder currentMF = MessageFolder.Read;
         private string currentPB = "SM";
 
@@ -833,6 +834,8 @@ namespace AlviTo.MyExams
             this.comm = xms.GetCommunicator();
             if(this.comm==null)
             {
+                Cursor = Cursors.Default;
+                UseWaitCursor = false;
                 MessageBox.Show("No communicator found for "+this.currentModem.Name);
                 return;
             }
@@ -919,6 +922,7 @@ namespace AlviTo.MyExams
             // The store must be selected before GetMessages, because the folder is read from
             // whichever store is currently active on the modem.
             comm.SetMessageStore(this.currentMS);
+            this.listedMS = this.currentMS;
             messages = comm.GetMessages(this.currentMF);
             this.listMessages.BeginUpdate();
             this.listMessages.Items.Clear();
@@ -1199,10 +1203,12 @@ namespace AlviTo.MyExams
                 this.Cursor = Cursors.WaitCursor;
                 this.UseWaitCursor = true;
                 this.listMessages.BeginUpdate();
+                // Save may have selected another store since the list was fetched.
+                this.comm.SetMessageStore(this.listedMS);
                 foreach(ListViewItem item in this.listMessages.SelectedItems)
                 {
                     // The ID comes from the Tag set in addSMS, and the message is deleted from the
-                    // store that is currently selected on the modem.
+                    // store that the list was fetched from.
                     int msgid = (int)item.Tag;
                     this.comm.DeleteMessage(msgid);
                     this.listMessages.Items.Remove(item);
