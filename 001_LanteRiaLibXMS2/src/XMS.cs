@@ -86,11 +86,9 @@ namespace LanteRia.LibXMS2
 
                 // get modem identification
                 String provider = Utility.GetProvider(message, "\r\n");
+                // the port is closed in finally
                 if (provider == null)
-                    {
-                    port.Close();
                     return;
-                    }
 
                 CommunicatorFactory factory = CommunicatorFactory.Default;
                 communikator = factory[provider];
